@@ -297,8 +297,8 @@ public class AbilityManager : MonoBehaviour
             return;
         }
 
-        // Capped at 99; the cooldown is set from the row of the level being left, before the level
-        // increments.
+        // Capped at 99; the cooldown is set from the next level's row, as KnightInit reads the row
+        // of the level.
         if (DM.characterDataInfo.healCoolTimeLv >= 99)
         {
             SoundManager.Instance.PlaySound("StorageFull");
@@ -310,7 +310,7 @@ public class AbilityManager : MonoBehaviour
             GameController.Instance.SubtractGold((int)DM.datasheet.sheets[0].list[DM.characterDataInfo.healCoolTimeLv].cost_Heal);
             LoadEffectGameobject(effectList[(int)Effects.UpgradeEffect], GameController.Instance.knight.tr_Heal, "Upgrade", null);
             knightButtonClick[(int)Upgrade.HealTime].SetTrigger("ButtonClick");
-            CharacterManager.Instance.knightStatus.KnightHealCooltime = DM.datasheet.sheets[0].list[DM.characterDataInfo.healCoolTimeLv].p_Heal;
+            CharacterManager.Instance.knightStatus.KnightHealCooltime = DM.datasheet.sheets[0].list[DM.characterDataInfo.healCoolTimeLv + 1].p_Heal;
             DM.characterDataInfo.healCoolTimeLv++;
             AchivementManager.Instance.achiveList[(int)BOARD.UPGRADECOOL]++;
         }

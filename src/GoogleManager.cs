@@ -99,7 +99,7 @@ public class GoogleManager : MonoBehaviour
 
     private string LoadBattlePower()
     {
-        string rank = null;
+        string rank = "0";
         Social.LoadScores("YOUR_LEADERBOARD_ID", scores =>
         {
             if (scores.Length > 0)

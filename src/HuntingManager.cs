@@ -65,9 +65,9 @@ public class HuntingManager : MonoBehaviour
         huntFloor[line].monsterImage.sprite = huntFloor[line].randomMonsterImage[rand];
         huntFloor[line].bossImages.enabled = true;
         huntFloor[line].bossImages.sprite = PopupManager.Instance.docuSprite[index];
-        bossIndex[line] = index;
         if(isFirstTime[line])
             DocumentManager.Instance.BossDataInfoList[bossIndex[line]].isHunting = false;
+        bossIndex[line] = index;
         DocumentManager.Instance.BossDataInfoList[index].isHunting = true;
         isFirstTime[line] = true;
         huntFloor[line].progressTime.fillAmount = 1;

@@ -1,0 +1,9 @@
+/// <summary>
+/// Indices of AbilityManager.effectPrefabs.
+/// </summary>
+public enum Effects
+{
+    HealEffect,
+    CriEffect,
+    UpgradeEffect
+}
