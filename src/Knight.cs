@@ -19,11 +19,12 @@ public class Knight : MonoBehaviour
 		// 100/120; lowering it only clamps current HP through the CurrentHP setter on the next
 		// write.
 		set {
-			if(value > currentMaxHp)
-			{
-				CurrentHP += value - currentMaxHp;
-			}
+			float raise = value - currentMaxHp;
 			currentMaxHp = value;
+			if(raise > 0)
+			{
+				CurrentHP += raise;
+			}
 		}
 	}
 
