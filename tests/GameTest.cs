@@ -37,13 +37,16 @@ public abstract class GameTest : IDisposable
             Run("call TutorialManager NextTutorial");
     }
 
+    protected DataManager.UserDataInfo Saved() =>
+        DataManager.JsonHelper.FromJson<DataManager.UserDataInfo>(File.ReadAllText(SavePath))[0];
+
     /// <summary>Starts beside a save made by a first run and changed by edit.</summary>
     protected void StartSaved(Action<DataManager.UserDataInfo> edit)
     {
         StartGame();
-        var data = DataManager.JsonHelper.FromJson<DataManager.UserDataInfo>(File.ReadAllText(SavePath));
-        edit(data[0]);
-        File.WriteAllText(SavePath, DataManager.JsonHelper.ToJson(data));
+        var data = Saved();
+        edit(data);
+        File.WriteAllText(SavePath, DataManager.JsonHelper.ToJson(new[] { data }));
         StartGame();
     }
 
