@@ -97,14 +97,14 @@ public class HuntingManager : MonoBehaviour
         float time = DocumentManager.Instance.BossDataInfoList[index].time;
         while (true)
         {
-            if (!isStop)
-            {
-                PopupManager.Instance.bossLineAnimator[line].SetBool("Hunt", true);
-            }
             if (isDeleteBoss[line])
             {
                 huntFloor[line].progressTime.fillAmount = 1;
                 yield break;
+            }
+            if (!isStop)
+            {
+                PopupManager.Instance.bossLineAnimator[line].SetBool("Hunt", true);
             }
             if (huntFloor[line].progressTime.fillAmount <= 0)
             {
