@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the two tweens the scripts use change the value over game
-// time; a duration of 0 sets it at once.
+// time from their first update; a duration of 0 sets it at once.
 using System;
 using UnityEngine;
 
@@ -7,28 +7,33 @@ namespace DG.Tweening;
 
 public static class ShortcutExtensions
 {
-    public static void DOColor(this SpriteRenderer target, Color endValue, float duration)
-    {
-        var start = target.color;
-        Tween(duration, t => target.color = Color.Lerp(start, endValue, t));
-    }
+    public static void DOColor(this SpriteRenderer target, Color endValue, float duration) =>
+        Tween(duration, () =>
+        {
+            var start = target.color;
+            return t => target.color = Color.Lerp(start, endValue, t);
+        });
 
-    public static void DOFade(this AudioSource target, float endValue, float duration)
-    {
-        var start = target.volume;
-        Tween(duration, t => target.volume = start + (endValue - start) * t);
-    }
+    public static void DOFade(this AudioSource target, float endValue, float duration) =>
+        Tween(duration, () =>
+        {
+            var start = target.volume;
+            return t => target.volume = start + (endValue - start) * t;
+        });
 
-    private static void Tween(float duration, Action<float> set)
+    /// <summary>As DOTween, a tween takes its start value at its first update, in the next frame.</summary>
+    private static void Tween(float duration, Func<Action<float>> startup)
     {
-        double begin = Time.time;
         if (duration <= 0)
         {
-            set(1);
+            startup()(1);
             return;
         }
+        double begin = Time.time;
+        Action<float> set = null;
         Engine.AddTimer(() =>
         {
+            set ??= startup();
             float t = (float)Math.Min(1, (Time.time - begin) / duration);
             set(t);
             return t >= 1;
