@@ -81,6 +81,7 @@ public class HuntTests : GameTest
         Assert.Equal("트롤", MonsterSpawnManager.Instance.monster.name);
         WaitFor(() => Info.StageNum == 61);
         Assert.Equal(1, Info.haveBossIndex);
+        Assert.Contains($"BossClearGoldText: {DataManager.Instance.datasheet.sheets[0].list[59].mGold * 20:N0}", Show());
         Assert.Equal("고블린", MonsterSpawnManager.Instance.GetBossMonster().name);
         Run("call HuntLine0 OpenDocument");
         Assert.False(DocumentManager.Instance.coverBlack[0].enabled);
