@@ -48,23 +48,17 @@ public static class Input
 
 public static class Random
 {
-    private static System.Random random = new System.Random();
-    public static void InitState(int seed) => random = new System.Random(seed);
+    private static readonly System.Random random = new System.Random();
     public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : random.Next(minInclusive, maxExclusive);
     public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
 }
 
 public static class Screen
 {
-    public static int width { get; private set; } = 720;
-    public static int height { get; private set; } = 1280;
     public static int sleepTimeout { get; set; }
 
-    public static void SetResolution(int width, int height, bool fullscreen)
-    {
-        Screen.width = width;
-        Screen.height = height;
-    }
+    /// <summary>The phone's screen is the host's part: nothing here is drawn.</summary>
+    public static void SetResolution(int width, int height, bool fullscreen) { }
 }
 
 public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }

@@ -8,7 +8,6 @@ public struct Vector2
 {
     public float x, y;
     public Vector2(float x, float y) { this.x = x; this.y = y; }
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 }
 
 public struct Vector3
@@ -19,7 +18,6 @@ public struct Vector3
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
 public struct Color
@@ -32,7 +30,6 @@ public struct Color
     public static Color yellow => new Color(1, 0.92f, 0.016f);
     public static Color Lerp(Color a, Color b, float t) =>
         new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-    public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 }
 
 public class Sprite : Object { }
