@@ -26,9 +26,7 @@ public class Object
 
     public static void DontDestroyOnLoad(Object target)
     {
-        var go = target is Component c ? c.gameObject : (GameObject)target;
-        while (go.transform.parent != null) go = go.transform.parent.gameObject;
-        go.kept = true;
+        Engine.Root(target is Component c ? c.gameObject : (GameObject)target).kept = true;
     }
 
     public static T[] FindObjectsOfType<T>() where T : Object =>
