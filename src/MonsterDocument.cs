@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One boss of the monster document. Clicked, it shows the boss, and puts a captured boss on the
-/// chosen hunt line.
+/// One boss of the monster document. Clicked, it shows the boss, and puts a captured boss that no
+/// line hunts yet on the chosen hunt line.
 /// </summary>
 public class MonsterDocument : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class MonsterDocument : MonoBehaviour
         PM.monsterDocuSubscriptText.text = subscription;
         PM.monsterDocuImage.sprite = PM.docuSprite[index];
 
-        if (index < DataManager.Instance.gameDataInfo.haveBossIndex && PM.selectHuntLine != null)
+        if (index < DataManager.Instance.gameDataInfo.haveBossIndex && !DocumentManager.Instance.BossDataInfoList[index].isHunting && PM.selectHuntLine != null)
         {
             PM.selectHuntLine.InsertBoss(index, PM.selectHuntLine.lineNum);
             DocumentManager.Instance.CheckHunt();

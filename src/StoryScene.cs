@@ -15,6 +15,8 @@ public class StoryScene : MonoBehaviour
 
     private IEnumerator Start()
     {
+        // DialogManager.Start makes the sentence queue; Unity gives no order among Start calls.
+        yield return null;
         for (int i = 0; i < dialogs.Length && !isHacker; i++)
         {
             isNextStory = false;

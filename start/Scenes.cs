@@ -44,8 +44,9 @@ public static class Scenes
     {
         var google = Add<GoogleManager>("GoogleManager");
         Add<AdvertiseManager>("AdvertiseManager");
-        var dialog = Dialog(Add<DialogManager>("DialogManager"));
+        // The story starts before the dialog manager, an order Unity may give them too.
         var story = Add<StoryScene>("StoryScene");
+        var dialog = Dialog(Add<DialogManager>("DialogManager"));
         story.dialogs = new[] { new Dialog { name = "Knight", sentences = new[] { "Where am I?", "Time to hunt." } } };
         story.hackerNotice = Text("HackerNotice", "Hacked device").gameObject;
         story.hackerNotice.SetActive(false);

@@ -14,7 +14,7 @@ public static class Session
 {
     public const string Help = "commands: wait S | tap | key escape | call OBJECT METHOD [ARG..] | show | pause | quit";
 
-    /// <summary>Starts a new run whose save file is dataFolder/UserDataInfo.</summary>
+    /// <summary>Starts a new run whose save file is dataFolder/UserDataInfo; its first dialog opens in the second frame.</summary>
     public static void Start(string dataFolder)
     {
         Engine.Reset();
@@ -22,6 +22,7 @@ public static class Session
         Application.persistentDataPath = Application.dataPath;
         SceneManager.sceneBuilder = Scenes.Build;
         Engine.Build(() => Scenes.Build("Story"));
+        Engine.Frame();
         Engine.Frame();
     }
 
@@ -38,8 +39,8 @@ public static class Session
         {
             case null:
                 break;
-            case "wait" when words.Length == 2:
-                Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+            case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                Wait(seconds);
                 break;
             case "tap":
                 Input.Tap();
@@ -79,7 +80,9 @@ public static class Session
         bool called = false;
         foreach (var (component, m) in calls.ToList())
         {
-            var values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            object[] values;
+            try { values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray(); }
+            catch (SystemException e) when (e is FormatException || e is OverflowException) { continue; }
             m.Invoke(component, values);
             called = true;
         }

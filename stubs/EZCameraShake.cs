@@ -1,10 +1,9 @@
-// Stand-in for EZCameraShake, a camera effect: a plain stand-in that only counts the shakes.
+// Stand-in for EZCameraShake, a camera effect: a plain stand-in, as nothing is drawn.
 namespace EZCameraShake;
 
 public class CameraShaker
 {
     public static CameraShaker Instance { get; } = new CameraShaker();
-    public int shakes;
 
-    public void ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime) => shakes++;
+    public void ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime) { }
 }

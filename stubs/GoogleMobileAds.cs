@@ -18,13 +18,9 @@ public class AdSize
     public static readonly AdSize Banner = new AdSize();
 }
 
-public enum AdPosition { Top, Bottom }
+public enum AdPosition { Top }
 
-public class Reward : EventArgs
-{
-    public string Type;
-    public double Amount;
-}
+public class Reward : EventArgs { }
 
 public class BannerView
 {
@@ -68,7 +64,7 @@ public class RewardBasedVideoAd
     {
         if (!loaded) return;
         loaded = false;
-        OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+        OnAdRewarded?.Invoke(this, new Reward());
         OnAdClosed?.Invoke(this, EventArgs.Empty);
     }
 }

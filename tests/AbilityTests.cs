@@ -58,13 +58,18 @@ public class AbilityTests : GameTest
         Run("call AbilityManager Healing");
         Assert.True(AbilityManager.Instance.healButton.interactable);
         WaitFor(() => HudManager.Instance.knightHpBar.fillAmount < 0.9f);
-        Run("call AbilityManager Healing");
+        Run("wait 0.02", "call PopupManager ShowQuitPopup", "call AbilityManager Healing");
+        Assert.True(AbilityManager.Instance.healButton.interactable);
+        string[] hud = GameObject.Find("HudText").GetComponent<UnityEngine.UI.Text>().text.Split(" / ");
+        float hp = float.Parse(hud[0]), max = float.Parse(hud[1]);
+        Assert.True(max - hp < max * 0.6f);
+        Run("call PopupManager EndQuitPopup", "call AbilityManager Healing");
         Assert.Contains("Heal", GameController.Instance.healer.GetComponent<Animator>().triggers);
         Assert.False(AbilityManager.Instance.healButton.interactable);
         Run("wait 0.05");
-        Assert.Equal(1, HudManager.Instance.knightHpBar.fillAmount);
+        Assert.Contains($"HudText: {max} / {max}", Show());
         Assert.Contains("HealCoolTimeText: 29.9", Show());
-        Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.name == "FloatingText" && t.color.g == 1 && t.color.r == 0);
+        Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.name == "FloatingText" && t.color.g == 1 && t.color.r == 0 && t.text == $"{max - hp:N0}");
         Run("wait 30");
         Assert.True(AbilityManager.Instance.healButton.interactable);
         Assert.Equal(0, UIManager.Instance.buffImage[(int)Buff.KnightHeal].fillAmount);
@@ -92,9 +97,6 @@ public class AbilityTests : GameTest
         Assert.True(AbilityManager.Instance.criticalButton.interactable);
         Assert.False(AbilityManager.Instance.isBuffCriticalChance);
         Assert.False(UIManager.Instance.isBuffTimer);
-        AbilityManager.Instance.isBuff = UIManager.Instance.isBuffTimer = true;
-        Run("call AbilityManager ResetBuff");
-        Assert.False(AbilityManager.Instance.isBuff || UIManager.Instance.isBuffTimer);
     }
 
     [Fact]

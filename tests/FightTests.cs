@@ -27,10 +27,20 @@ public class FightTests : GameTest
         Assert.Contains("Knight [Run]", screen);
         Assert.NotNull(GameController.Instance.healer);
         Assert.True(GameObject.Find("GoogleManager") && GameObject.Find("AdvertiseManager"));
+        Assert.False(GameObject.Find("StoryScene"));
+        Assert.IsType<GooglePlayGames.PlayGamesPlatform>(Social.Active);
         float x = Knight.transform.position.x;
         Session.Wait(1);
         Assert.True(Knight.transform.position.x > x);
         Assert.True(GetBanner().isShown);
+    }
+
+    [Fact]
+    public void AMistypedNumberPrintsTheHelpAndTheGameGoesOn()
+    {
+        StartGame();
+        Assert.Contains(Session.Help, Run("wait x"));
+        Assert.Contains("no ClickSlot with 1 argument(s) on InventoryUI", Run("call InventoryUI ClickSlot x"));
     }
 
     private static GoogleMobileAds.Api.BannerView GetBanner() =>

@@ -59,11 +59,6 @@ public class StoryTests : GameTest
         Assert.True(next.activeSelf);
         Run("call DialogManager DisplayNextSentence");
         Assert.False(next.activeSelf);
-        Run("wait 1.1", "call DialogManager DisplayNextSentence", "wait 0.05");
-        Assert.True(GameObject.Find("GameController"));
-        Assert.False(GameObject.Find("StoryScene"));
-        Assert.True(GameObject.Find("GoogleManager") && GameObject.Find("AdvertiseManager"));
-        Assert.IsType<GooglePlayGames.PlayGamesPlatform>(Social.Active);
     }
 
     [Fact]

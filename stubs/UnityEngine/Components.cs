@@ -29,15 +29,14 @@ public class Camera : Behaviour
 public class Animator : Behaviour
 {
     private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-    private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
     private readonly Dictionary<string, List<(float time, string method)>> clipEvents = new Dictionary<string, List<(float, string)>>();
     /// <summary>Every trigger set, in order (for the start and tests to read).</summary>
     public readonly List<string> triggers = new List<string>();
 
     public void SetBool(string name, bool value) => bools[name] = value;
     public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
-    public void SetFloat(string name, float value) => floats[name] = value;
-    public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
+    /// <summary>A float parameter only blends what the renderer would draw.</summary>
+    public void SetFloat(string name, float value) { }
     public IEnumerable<string> SetBools => bools.Where(p => p.Value).Select(p => p.Key);
 
     public void SetTrigger(string name)

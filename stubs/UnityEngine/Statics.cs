@@ -14,9 +14,9 @@ public static class Time
     public static float time => (float)Engine.now;
 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began }
 
-public enum KeyCode { None, Escape }
+public enum KeyCode { Escape }
 
 public struct Touch
 {
@@ -50,7 +50,6 @@ public static class Random
 {
     private static readonly System.Random random = new System.Random();
     public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : random.Next(minInclusive, maxExclusive);
-    public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
 }
 
 public static class Screen
@@ -61,7 +60,7 @@ public static class Screen
     public static void SetResolution(int width, int height, bool fullscreen) { }
 }
 
-public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
+public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
 
 public static class Application
 {
