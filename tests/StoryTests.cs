@@ -49,7 +49,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void StoryShowsTheNextButtonASecondAfterEachSentenceThenLoadsTheGame()
+    public void StoryShowsTheNextButtonASecondAfterEachSentence()
     {
         Session.Start(folder);
         var next = DialogManager.Instance.goNextButton;
