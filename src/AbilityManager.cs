@@ -153,6 +153,7 @@ public class AbilityManager : MonoBehaviour
         // Cooldown length is read once at cast time, so upgrades bought during a cooldown apply
         // only to the next one.
         float coolTime = CharacterManager.Instance.knightStatus.KnightHealCooltime;
+        float fullTime = coolTime;
         while (true)
         {
             if (coolTime <= 0)
@@ -166,7 +167,7 @@ public class AbilityManager : MonoBehaviour
             else
             {
                 coolTime -= Time.deltaTime;
-                UIManager.Instance.buffImage[(int)Buff.KnightHeal].fillAmount += Time.deltaTime / coolTime;
+                UIManager.Instance.buffImage[(int)Buff.KnightHeal].fillAmount += Time.deltaTime / fullTime;
                 UIManager.Instance.cooltimeText[(int)Buff.KnightHeal].text = string.Format("{0:F1}",coolTime);
             }
             yield return null;

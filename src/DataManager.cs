@@ -414,9 +414,8 @@ using UnityEngine.Apple.ReplayKit;
 
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                string path = Application.dataPath.Substring(0, Application.dataPath.Length - 5);
-                path = path.Substring(0, path.LastIndexOf('/'));
-                return Path.Combine(Path.Combine(path, "Documents"), filename);
+                string path = Application.persistentDataPath;
+                return Path.Combine(path, filename);
             }
             else if (Application.platform == RuntimePlatform.Android)
             {

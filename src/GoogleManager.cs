@@ -83,6 +83,10 @@ public class GoogleManager : MonoBehaviour
                 }
             });
         }
+        else
+        {
+            Social.ShowLeaderboardUI();
+        }
     }
 
     public long TotalBattlePower()

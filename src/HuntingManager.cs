@@ -19,6 +19,7 @@ public class HuntingManager : MonoBehaviour
     public bool[] isGainReward;
     public bool[] isCanGetItem;
     public float[] huntTime;
+    private Coroutine[] huntRoutine;
 
     private void Awake()
     {
@@ -29,6 +30,7 @@ public class HuntingManager : MonoBehaviour
         isCanGetItem = new bool[3];
         bossIndex = new int[3];
         huntTime = new float[3];
+        huntRoutine = new Coroutine[3];
     }
 
     public void StopAnimator()
@@ -45,15 +47,15 @@ public class HuntingManager : MonoBehaviour
     {
         if (line == 0 && !isDeleteBoss[line])
         {
-            StartCoroutine(StartHunting(index, line));
+            huntRoutine[line] = StartCoroutine(StartHunting(index, line));
         }
         if (line == 1 && !isDeleteBoss[line])
         {
-            StartCoroutine(StartHunting(index, line));
+            huntRoutine[line] = StartCoroutine(StartHunting(index, line));
         }
         if (line == 2 && !isDeleteBoss[line])
         {
-            StartCoroutine(StartHunting(index,line));
+            huntRoutine[line] = StartCoroutine(StartHunting(index,line));
         }
         isStop = false;
     }
@@ -72,6 +74,8 @@ public class HuntingManager : MonoBehaviour
         isFirstTime[line] = true;
         huntFloor[line].progressTime.fillAmount = 1;
         isDeleteBoss[line] = false;
+        if (huntRoutine[line] != null)
+            StopCoroutine(huntRoutine[line]);
         ReStartHunting(index, line);
     }
 

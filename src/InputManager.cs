@@ -30,7 +30,7 @@ public class InputManager : MonoBehaviour
             {
                 for(int i = 0; i<fingerCount;i++)
                 {
-                    if (!EventSystem.current.IsPointerOverGameObject(i))
+                    if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(i).fingerId))
                     {
                         if (Input.GetTouch(i).phase == TouchPhase.Began
                             && !GameController.Instance.isGameStop

@@ -238,9 +238,10 @@ public class Knight : MonoBehaviour
 		ani.SetTrigger("Die");
 
 		// StopAllCoroutines also ends the walk loop and any flash or camera coroutine, so the UI
-		// and attack-lock coroutines are restarted right away; the same enumerators are resumed
-		// rather than recreated.
+		// and attack-lock coroutines are restarted right away (the same enumerators are resumed
+		// rather than recreated) and the camera nudge is free again.
 		StopAllCoroutines();
+		isCameraSplash = false;
 		StartCoroutine(update);
 		StartCoroutine(attack);
 

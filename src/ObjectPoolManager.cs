@@ -31,10 +31,11 @@ public class ObjectPoolManager : MonoBehaviour {
     }
 
     public void SetAttackEffect() {
-        // Clear only drops the references; any previously instantiated effects remain in the
-        // scene.
-        if(pool_Effect.Count > 0)
+        // The previous tier's effects are destroyed before their references are dropped.
+        if(pool_Effect.Count > 0) {
+            pool_Effect.ForEach(Destroy);
             pool_Effect.Clear();
+        }
 
         // Effect tier rises every 100 damage levels, e.g. level 250 gives index 2; effects must
         // contain an entry for each reachable tier.

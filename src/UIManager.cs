@@ -66,6 +66,7 @@ public class UIManager : MonoBehaviour
     {
         isBuffTimer = true;
         float coolTime = GameController.Instance.knight.ccBuffCooltime;
+        float fullTime = coolTime;
         while (true)
         {
             if (coolTime <= 0)
@@ -80,7 +81,7 @@ public class UIManager : MonoBehaviour
             else
             {
                 coolTime -= Time.deltaTime;
-                buffImage[(int)Buff.KnightCritical].fillAmount += Time.deltaTime / coolTime;
+                buffImage[(int)Buff.KnightCritical].fillAmount += Time.deltaTime / fullTime;
                 cooltimeText[(int)Buff.KnightCritical].text = string.Format("{0:F1}", coolTime);
             }
             yield return null;

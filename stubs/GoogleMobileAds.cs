@@ -53,6 +53,8 @@ public class RewardBasedVideoAd
 {
     internal static RewardBasedVideoAd instance;
     private bool loaded;
+    /// <summary>A test's part: the viewer closes the next video before its end, so it gives no reward.</summary>
+    public bool closeEarly;
     public event EventHandler<Reward> OnAdRewarded;
     public event EventHandler<EventArgs> OnAdClosed;
 
@@ -64,7 +66,8 @@ public class RewardBasedVideoAd
     {
         if (!loaded) return;
         loaded = false;
-        OnAdRewarded?.Invoke(this, new Reward());
+        if (!closeEarly) OnAdRewarded?.Invoke(this, new Reward());
+        closeEarly = false;
         OnAdClosed?.Invoke(this, EventArgs.Empty);
     }
 }

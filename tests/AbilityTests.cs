@@ -46,7 +46,9 @@ public class AbilityTests : GameTest
 
         Run("call GameController GainGold 100000", "call PopupManager ShowQuitPopup", "call AbilityManager Upgrade_KnightDamage");
         Assert.Equal(99, DataManager.Instance.characterDataInfo.knightDamageLv);
+        var effects = ObjectPoolManager.instance.pool_Effect.ToList();
         Run("call PopupManager EndQuitPopup", "call AbilityManager Upgrade_KnightDamage");
+        Assert.DoesNotContain(effects, effect => effect);
         Assert.Equal(100, DataManager.Instance.characterDataInfo.knightDamageLv);
         Assert.Equal("AttackEffect1(Clone)", ObjectPoolManager.instance.pool_Effect[0].name);
     }

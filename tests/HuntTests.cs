@@ -30,6 +30,8 @@ public class HuntTests : GameTest
         Run("call MonsterDocument0 ShowDocument");
         Assert.Equal((0, true, false), (Hunting.bossIndex[1], Bosses[0].isHunting, Bosses[1].isHunting));
         Assert.Equal(Popups.docuSprite[0], Hunting.huntFloor[1].bossImages.sprite);
+        Run("wait 15");
+        Assert.InRange(Hunting.huntFloor[1].progressTime.fillAmount, 0.45f, 0.55f);
         Run("call HuntLine0 OpenDocument", "call MonsterDocument0 ShowDocument");
         Assert.False(Hunting.huntFloor[0].bossImages.enabled);
 

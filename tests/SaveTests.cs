@@ -41,6 +41,17 @@ public class SaveTests : GameTest
     }
 
     [Fact]
+    public void OnAnIPhoneTheSaveIsInThePersistentDataFolder()
+    {
+        Session.Start(folder);
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Application.persistentDataPath = folder;
+        try { Run("call DialogManager DisplayNextSentence", "call DialogManager DisplayNextSentence", "wait 0.1", "quit"); }
+        finally { Application.platform = RuntimePlatform.LinuxPlayer; }
+        Assert.Equal(1, Saved().stageNum);
+    }
+
+    [Fact]
     public void EscapeQuitPauseAndTheStageIntroSave()
     {
         StartGame();

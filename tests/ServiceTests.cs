@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using GoogleMobileAds.Api;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -19,10 +20,10 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void ARewardedAdGivesRedSpiritHalfASecondLater()
+    public void ARewardedAdGivesRedSpiritHalfASecondLaterAndReloadsWhenClosed()
     {
         StartGame();
-        Run("call AdvertiseManager AdmobShow", "wait 0.4", "call AdvertiseManager AdmobShow");
+        Run("call AdvertiseManager AdmobShow", "wait 0.4");
         Assert.Equal(0, Info.redSpirit);
         Run("wait 0.2");
         Assert.Equal(20, Info.redSpirit);
@@ -31,6 +32,11 @@ public class ServiceTests : GameTest
         Assert.Equal(20, Saved().redSpirit);
         Run("call RewardPopup ClosePopup", "call AdvertiseManager AdmobShow", "wait 0.6");
         Assert.Equal(40, Info.redSpirit);
+        RewardBasedVideoAd.Instance.closeEarly = true;
+        Run("call RewardPopup ClosePopup", "call AdvertiseManager AdmobShow", "wait 0.6");
+        Assert.Equal(40, Info.redSpirit);
+        Run("call AdvertiseManager AdmobShow", "wait 0.6");
+        Assert.Equal(60, Info.redSpirit);
     }
 
     [Fact]
@@ -66,7 +72,7 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void TheLeaderboardGetsTheBattlePowerWhenItIsHigher()
+    public void TheLeaderboardOpensAndGetsTheBattlePowerWhenItIsHigher()
     {
         StartSaved(data => { data.stageNum = 12; data.knightDamageLv = 3; data.healCoolTimeLv = 2; });
         var play = PlayGamesPlatform.Instance;
@@ -77,7 +83,7 @@ public class ServiceTests : GameTest
         Assert.Equal(1, play.leaderboardShown);
         play.scores["YOUR_LEADERBOARD_ID"] = 99;
         Run("call GoogleManager ShowLeaderBoard", "call PopupManager OpenAchievement");
-        Assert.Equal((99L, 1), (play.scores["YOUR_LEADERBOARD_ID"], play.leaderboardShown));
+        Assert.Equal((99L, 2), (play.scores["YOUR_LEADERBOARD_ID"], play.leaderboardShown));
     }
 
     [Fact]

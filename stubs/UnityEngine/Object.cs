@@ -24,6 +24,14 @@ public class Object
 
     public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 
+    /// <summary>Destroys an object with its children; its scripts stop.</summary>
+    public static void Destroy(Object obj)
+    {
+        var go = (GameObject)obj;
+        go.transform.SetParent(null);
+        Engine.Destroy(go);
+    }
+
     public static void DontDestroyOnLoad(Object target)
     {
         Engine.Root(target is Component c ? c.gameObject : (GameObject)target).kept = true;
@@ -131,6 +139,8 @@ public class MonoBehaviour : Behaviour
 
     public void StopCoroutine(string methodName) =>
         Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName).ToList().ForEach(c => c.Stop());
+
+    public void StopCoroutine(Coroutine routine) => routine.Stop();
 
     public void StopAllCoroutines() =>
         Engine.coroutines.Where(c => c.owner == this).ToList().ForEach(c => c.Stop());

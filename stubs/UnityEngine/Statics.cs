@@ -21,6 +21,7 @@ public enum KeyCode { Escape }
 public struct Touch
 {
     public TouchPhase phase;
+    public int fingerId;
 }
 
 public static class Input
