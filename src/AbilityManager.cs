@@ -73,10 +73,10 @@ public class AbilityManager : MonoBehaviour
         container.name = "EffectGroup";
         for (int i = 0; i < effectPrefabs.Length; i++)
         {
-            GameObject tmp = Instantiate(effectPrefabs[i]);
-            tmp.transform.SetParent(container.transform);
-            tmp.SetActive(false);
-            effectList.Add(tmp);
+            GameObject effect = Instantiate(effectPrefabs[i]);
+            effect.transform.SetParent(container.transform);
+            effect.SetActive(false);
+            effectList.Add(effect);
         }
     }
 

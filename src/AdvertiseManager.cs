@@ -10,7 +10,7 @@ public class AdvertiseManager : MonoBehaviour
     RewardBasedVideoAd rewardBasedVideo = null;
     AdRequest request = null;
     
-    ShowOptions _ShowOpt = new ShowOptions();
+    ShowOptions showOptions = new ShowOptions();
     static AdvertiseManager instance = null;
     public static AdvertiseManager Instance
     {
@@ -41,8 +41,8 @@ public class AdvertiseManager : MonoBehaviour
         rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
 
-        AdRequest bannerRequest = new AdRequest.Builder().Build();
-        rewardBasedVideo.LoadAd(bannerRequest, "ADMOB_REWARDED_AD_UNIT_ID"); //보상광고 로드
+        AdRequest rewardRequest = new AdRequest.Builder().Build();
+        rewardBasedVideo.LoadAd(rewardRequest, "ADMOB_REWARDED_AD_UNIT_ID"); //보상광고 로드
 
         request = new AdRequest.Builder().Build();
         mInterstitial.LoadAd(request); // 전면광고 로드
@@ -51,7 +51,7 @@ public class AdvertiseManager : MonoBehaviour
 
         //unity advertisement
         Advertisement.Initialize("UNITY_ADS_GAME_ID", false);
-        _ShowOpt.resultCallback = OnAdsShowResultCallBack;
+        showOptions.resultCallback = OnAdsShowResultCallBack;
     }
 
     public void AdmobShow()
@@ -136,7 +136,7 @@ public class AdvertiseManager : MonoBehaviour
     {
         if (Advertisement.IsReady())
         {
-            Advertisement.Show("rewardedVideo", _ShowOpt);
+            Advertisement.Show("rewardedVideo", showOptions);
         }
     }
 }

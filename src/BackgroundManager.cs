@@ -42,7 +42,7 @@ public class BackgroundManager : MonoBehaviour
         }
         // Picks the background by the last digit of the stage number, so backgrounds must hold at
         // least ten prefabs; stage 23 shows entry 3 and stage 30 shows entry 0.
-        int saveBackImageNum = DataManager.Instance.gameDataInfo.StageNum % 10;
-        back[saveBackImageNum].SetActive(true);
+        int backgroundIndex = DataManager.Instance.gameDataInfo.StageNum % 10;
+        back[backgroundIndex].SetActive(true);
     }
 }

@@ -23,7 +23,7 @@ public class GameController : MonoBehaviour
 
     public Image image;
 
-    private bool bPaused = true;
+    private bool isSoundOn = true;
     public bool isMoveGame;
     public bool isPopup;
     public bool isGameStop;
@@ -255,7 +255,7 @@ public class GameController : MonoBehaviour
     }
     public void SoundOnOff()
     {
-        if (bPaused)
+        if (isSoundOn)
         {
             image.sprite = off;
             SoundManager.Instance.VolumeControl(0);
@@ -272,6 +272,6 @@ public class GameController : MonoBehaviour
             SoundManager.Instance.VolumeControl(1);
             SoundManager.Instance.PlayBGM(string.Empty);
         }
-        bPaused = !bPaused;
+        isSoundOn = !isSoundOn;
     }
 }

@@ -103,7 +103,7 @@ public class GoogleManager : MonoBehaviour
 
     private string LoadBattlePower()
     {
-        string rank = "0";
+        string battlePower = "0";
         Social.LoadScores("YOUR_LEADERBOARD_ID", scores =>
         {
             if (scores.Length > 0)
@@ -112,7 +112,7 @@ public class GoogleManager : MonoBehaviour
                 {
                     if (score.userID == Social.localUser.id)
                     {
-                        rank = score.formattedValue;
+                        battlePower = score.formattedValue;
                     }
                 }
             }
@@ -121,7 +121,7 @@ public class GoogleManager : MonoBehaviour
                 Debug.Log("No scores loaded");
             }
         });
-        return rank;
+        return battlePower;
     }
     #endregion
 }

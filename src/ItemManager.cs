@@ -18,12 +18,12 @@ public class ItemManager : MonoBehaviour
     public void MakeItemBox()
     {
         GameObject box = Instantiate(boxPrefab);
-        int num = OpenBox();
+        int num = BoxImageIndex();
         box.GetComponent<SpriteRenderer>().sprite = itemBoxImage[num];
         box.transform.position = itemDropPos.position;
     }
 
-    private int OpenBox()
+    private int BoxImageIndex()
     {
         int num;
         if (DataManager.Instance.gameDataInfo.StageNum >=0 && DataManager.Instance.gameDataInfo.StageNum <= 10)

@@ -280,26 +280,26 @@ public class Knight : MonoBehaviour
 	}
 
 	/// <summary>
-	/// flag 0 nudges the camera up (monster hit), any other value nudges it left (knight hit); time
-	/// is the offset in world units, not seconds.
+	/// flag 0 nudges the camera up (monster hit), any other value nudges it left (knight hit) by
+	/// offset world units.
 	/// </summary>
-	private IEnumerator CameraSplash(float time, int flag)
+	private IEnumerator CameraSplash(float offset, int flag)
     {
 		Vector3 pos = cameraPos;
 	
 		if (flag.Equals(0)) // 몬스터 데미지
         {
-			pos.y += time;
+			pos.y += offset;
 			Camera.main.transform.position = pos;
 			yield return new WaitForSeconds(0.05f);
-			pos.y -= time;
+			pos.y -= offset;
         }
         else // 기사 데미지
         {
-			pos.x -= time;
+			pos.x -= offset;
 			Camera.main.transform.position = pos;
 			yield return new WaitForSeconds(0.05f);
-			pos.x += time;
+			pos.x += offset;
 		}
 
 		Camera.main.transform.position = cameraPos;
@@ -312,10 +312,10 @@ public class Knight : MonoBehaviour
 		{
 			// Heal is capped at missing HP so the floating text shows the amount actually
 			// restored, e.g. 30 of 100 HP with a heal of 90 shows 70.
-			float n = CM.knightStatus.SumHp() - CurrentHP;
-			if(heal > n)
+			float missingHp = CM.knightStatus.SumHp() - CurrentHP;
+			if(heal > missingHp)
 			{
-				heal = n;
+				heal = missingHp;
 			}
 			CurrentHP += heal;
 			FloatingText.Instance.CreaterFloatingText(heal, "Heal");
@@ -336,9 +336,9 @@ public class Knight : MonoBehaviour
 				SoundManager.Instance.PlaySound("KnightCriticalAttack");
 
 				// CriDamage is a percent bonus: 50 damage with 200 CriDamage gives 50 + 100 = 150.
-				float tmp = CM.knightStatus.SumDamage() + CM.knightStatus.SumDamage() * ((float)CM.knightStatus.SumCriDamage() * 0.01f);
-				MonsterSpawnManager.Instance.monster.Hit(tmp);
-				FloatingText.Instance.CreaterFloatingText(tmp, "KnightCri");
+				float criticalDamage = CM.knightStatus.SumDamage() + CM.knightStatus.SumDamage() * ((float)CM.knightStatus.SumCriDamage() * 0.01f);
+				MonsterSpawnManager.Instance.monster.Hit(criticalDamage);
+				FloatingText.Instance.CreaterFloatingText(criticalDamage, "KnightCri");
 
 				aniMonsterHud.SetTrigger("HitHud");
 			}

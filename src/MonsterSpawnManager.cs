@@ -71,14 +71,14 @@ public class MonsterSpawnManager : MonoBehaviour {
                 if(monster != null)
                     monster.IsDie = true;
 
-                int StageNum = DataManager.Instance.gameDataInfo.StageNum;
+                int stageNum = DataManager.Instance.gameDataInfo.StageNum;
                 // Stages wrap every 60, e.g. stage 125 becomes 5 and stage 120 becomes 0.
                 if(DataManager.Instance.gameDataInfo.StageNum >= 60)
-                    StageNum = DataManager.Instance.gameDataInfo.StageNum % 60;
+                    stageNum = DataManager.Instance.gameDataInfo.StageNum % 60;
 
                 // A wrapped stage of 0 (stage 0, 60, 120, ...) brings up a boss instead of a
                 // regular monster.
-                if(StageNum == 0)
+                if(stageNum == 0)
                     GetBossMonster().SetActive(true);
                 else
                     GetMonster().SetActive(true);
@@ -109,13 +109,13 @@ public class MonsterSpawnManager : MonoBehaviour {
     }
 
     public GameObject GetMonster() {
-        int StageNum =DataManager.Instance.gameDataInfo.StageNum;
+        int stageNum =DataManager.Instance.gameDataInfo.StageNum;
         if (DataManager.Instance.gameDataInfo.StageNum >= 60)
-            StageNum = DataManager.Instance.gameDataInfo.StageNum % 60;
+            stageNum = DataManager.Instance.gameDataInfo.StageNum % 60;
 
         // Needs 60 entries to cover wrapped stages 0 to 59; MakeMonsterList loads exactly 60, with
         // slot 0 holding Duck.
-        return DicMonster[StageNum];
+        return DicMonster[stageNum];
     }
 
     public void MonsterLoad(string filename, string name) {

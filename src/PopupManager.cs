@@ -51,13 +51,13 @@ public class PopupManager : MonoBehaviour {
     /// Open and close differ only in the value written to isPopup and IsPopup; the given sound
     /// plays either way.
     /// </summary>
-    void Popup(bool popup, Animator ani, string name) {
+    void Popup(bool popup, Animator ani, string sound) {
         if(popup) {
-            SoundManager.Instance.PlaySound(name);
+            SoundManager.Instance.PlaySound(sound);
             GameController.Instance.isPopup = true;
             ani.SetBool("IsPopup", true);
         } else {
-            SoundManager.Instance.PlaySound(name);
+            SoundManager.Instance.PlaySound(sound);
             GameController.Instance.isPopup = false;
             ani.SetBool("IsPopup", false);
         }

@@ -13,12 +13,12 @@ public class ShowReward : MonoBehaviour
         ani.SetBool("IsPopup", false);
     }
 
-    public void GainReward(Sprite spite, int amount)
+    public void GainReward(Sprite sprite, int amount)
     {
         ani.SetBool("IsPopup", true);
         GameController.Instance.isPopup = true;
         SoundManager.Instance.PlaySound("Quest");
-        image.sprite = spite;
+        image.sprite = sprite;
         text.text = amount.ToString();
     }
 
