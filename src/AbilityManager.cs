@@ -18,7 +18,7 @@ public class AbilityManager : MonoBehaviour
             {
                 GameObject container = new GameObject();
                 container.name = "AbilityManager";
-                instance = container.AddComponent(typeof(AbilityManager)) as AbilityManager;
+                instance = container.AddComponent<AbilityManager>();
             }
             return instance;
         }
@@ -177,10 +177,9 @@ public class AbilityManager : MonoBehaviour
     /// Forces a 100% critical chance for the duration and sets it back to 0 afterwards, not to any
     /// earlier value; the knight dying ends the buff early.
     /// </summary>
-    private IEnumerator CorIncreaseAbility(float duration)
+    private IEnumerator CorIncreaseAbility(float durationTime)
     {
         finish = false;
-        float durationTime = duration;
         AchivementManager.Instance.achiveList[(int)BOARD.CRICOUNT]++;
 
         CharacterManager.Instance.knightStatus.AttackCriticalChance = 100f;

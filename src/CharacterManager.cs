@@ -100,28 +100,24 @@ public class CharacterManager : MonoBehaviour
         public float SumDamage()
         {
             // EquipDamage is a percent bonus on top of the base; 200 base with 50 gives 300.
-            float sum = AttackDamage + AttackDamage * (EquipDamage / 100);
-            return sum;
+            return AttackDamage + AttackDamage * (EquipDamage / 100);
         }
 
         public float SumHp()
         {
             // EquipHp is a percent bonus; 1000 base hp with 20 gives 1200.
-            float sum = MaxHp + (MaxHp * EquipHp / 100);
-            return sum;
+            return MaxHp + (MaxHp * EquipHp / 100);
         }
 
         public float SumCriChance()
         {
            
-            float sum = EquipCriChance + AttackCriticalChance;
-            return sum;
+            return EquipCriChance + AttackCriticalChance;
         }
 
         public float SumCriDamage()
         {
-            float sum =  EquipCriDamage + AttackCriticalDamage;
-            return sum;
+            return EquipCriDamage + AttackCriticalDamage;
         }
 
         public float KnightHealCooltime
@@ -189,11 +185,9 @@ public class CharacterManager : MonoBehaviour
         }
         else
         {
-            int q;
-            q = index % 60;
             // Every sixtieth stage gets a stronger boss; stage 120 gives a remainder of zero,
             // stage 125 does not.
-            if (q != 0)
+            if (index % 60 != 0)
             {              
                 // A regular boss deals 1.3 times the normal damage, truncated to int, and drops
                 // ten times the gold; a damage of 100 becomes 130.

@@ -326,7 +326,7 @@ using UnityEngine.Apple.ReplayKit;
             userDataInfo[0].itemDataInfo = itemList;
 
             string json = JsonHelper.ToJson(userDataInfo, true);
-            writeStringToFile(json.ToString(), "UserDataInfo");
+            writeStringToFile(json, "UserDataInfo");
         }        
 
         public void LoadData()
@@ -442,8 +442,7 @@ using UnityEngine.Apple.ReplayKit;
             string path = pathForDocumentsFile(filename);
             if (File.Exists(path))
             {
-                string result = File.ReadAllText(path);
-                return result;
+                return File.ReadAllText(path);
             }
             else
             {

@@ -103,7 +103,7 @@ using UnityEngine.UI;
             dialogText.text = string.Empty;
             // Adds one character every speed seconds; at 0.02 a sentence of 50 characters takes
             // about one second.
-            foreach (char letter in sentence.ToCharArray())
+            foreach (char letter in sentence)
             {
                 dialogText.text += letter;
 

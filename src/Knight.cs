@@ -326,7 +326,7 @@ public class Knight : MonoBehaviour
 	{
 		if(MonsterSpawnManager.Instance.monster != null)
         {
-			ObjectPoolManager.instance.CreateEffect(effectPos.transform.position);
+			ObjectPoolManager.instance.CreateEffect(effectPos.position);
 			// Range 0..99, so a critical chance of 100 or more always crits.
 			int rand = Random.Range(0, 100);
 
@@ -336,7 +336,7 @@ public class Knight : MonoBehaviour
 				SoundManager.Instance.PlaySound("KnightCriticalAttack");
 
 				// CriDamage is a percent bonus: 50 damage with 200 CriDamage gives 50 + 100 = 150.
-				float criticalDamage = CM.knightStatus.SumDamage() + CM.knightStatus.SumDamage() * ((float)CM.knightStatus.SumCriDamage() * 0.01f);
+				float criticalDamage = CM.knightStatus.SumDamage() + CM.knightStatus.SumDamage() * (CM.knightStatus.SumCriDamage() * 0.01f);
 				MonsterSpawnManager.Instance.monster.Hit(criticalDamage);
 				FloatingText.Instance.CreaterFloatingText(criticalDamage, "KnightCri");
 

@@ -57,8 +57,7 @@ public class MonsterSpawnManager : MonoBehaviour {
     private IEnumerator SpawnMonster() {
         float time = spawnTime;
         // Fixed two-second delay before the first spawn check after each SpawnInit.
-        float contTime = 2;
-        yield return new WaitForSeconds(contTime);
+        yield return new WaitForSeconds(2);
 
         while(true) {
             // Spawns only when the timer has run out, no monster is assigned, and the game is not

@@ -42,7 +42,7 @@ public class ObjectPoolManager : MonoBehaviour {
         int index =DataManager.Instance.characterDataInfo.knightDamageLv/100;
 
         for(int i=0;i<10;i++) {
-            GameObject effect = Instantiate(effects[index]) as GameObject;
+            GameObject effect = Instantiate(effects[index]);
             // Looked up by name on each call, so the scene must contain an object called
             // "EffectPool".
             effect.transform.SetParent(GameObject.Find("EffectPool").transform, true);

@@ -109,13 +109,11 @@ public class PopupManager : MonoBehaviour {
         // Pauses spawning until EndBossClearRewardPopup restarts the stage.
         GameController.Instance.isGameStop = true;
         reward.ShowUI(data.HaveGold);
-        float contTime = 5;
         // Closes the popup on its own after 5 seconds if the player has not tapped.
-        StartCoroutine(WaitTouch(contTime));
+        StartCoroutine(WaitTouch(5));
     }
 
-    IEnumerator WaitTouch(float time) {
-        float waitTime = time;
+    IEnumerator WaitTouch(float waitTime) {
         while(true) {
             waitTime -= Time.deltaTime;
 
