@@ -51,11 +51,11 @@ public class ObjectPoolManager : MonoBehaviour {
         }
     }
 
-    public void CreateEffect(Vector3 v3) {
+    public void CreateEffect(Vector3 pos) {
         // Takes the first inactive effect; the request is ignored when all ten are in use.
         for(int i = 0; i < pool_Effect.Count; i++) {
             if(pool_Effect[i].activeInHierarchy == false) {
-                pool_Effect[i].transform.position = v3;
+                pool_Effect[i].transform.position = pos;
                 pool_Effect[i].SetActive(true);
                 break;
             }
