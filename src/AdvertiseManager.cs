@@ -101,7 +101,8 @@ public class AdvertiseManager : MonoBehaviour
     public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
     {
         print("HandleRewardBasedVideoClosed event received.");
-        // A video closed before its end gives no reward, so the next ad is loaded here too.
+        // Every closed video, rewarded or not, loads the next ad, because AdmobShow does nothing
+        // while no ad is loaded.
         rewardBasedVideo.LoadAd(new AdRequest.Builder().Build(), "ADMOB_REWARDED_AD_UNIT_ID");
     }
 
@@ -114,10 +115,6 @@ public class AdvertiseManager : MonoBehaviour
         GameController.Instance.GainRedSpirit(20);
         PopupManager.Instance.showReward.GainReward(PopupManager.Instance.redSprite, 20);
         DataManager.Instance.SaveGameData();
-        AdRequest request = new AdRequest.Builder().Build();
-        // The rewarded ad is reloaded after a reward is granted, because AdmobShow does nothing
-        // while no ad is loaded.
-        rewardBasedVideo.LoadAd(request, "ADMOB_REWARDED_AD_UNIT_ID");
         yield return null;
     }
 
